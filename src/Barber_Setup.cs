@@ -1,0 +1,35 @@
+/*
+ * Swaps the stock barber screen for Assets.AugaBarber and resets the barber controller's local
+ * player after each respawn request.
+ */
+using AugaUnity;
+using BepInEx;
+using HarmonyLib;
+using UnityEngine;
+
+namespace Auga
+{
+    [HarmonyPatch]
+    public static class Barber_Setup
+    {
+        [HarmonyPatch(typeof(PlayerCustomizaton), nameof(PlayerCustomizaton.OnEnable))]
+        public static class PlayerCustomization_Awake_Patch
+        {
+            public static bool Prefix(PlayerCustomizaton __instance)
+            {
+                // When DirectObjectReplace returns true, the prefix returns false and Harmony
+                // skips the stock OnEnable; otherwise the stock method runs.
+                return !SetupHelper.DirectObjectReplace(__instance.transform, Assets.AugaBarber, "BarberGui");
+            }
+        }
+
+        [HarmonyPatch(typeof(Game), nameof(Game._RequestRespawn))]
+        public static class GameRequestRespawn_Awake_Patch
+        {
+            public static void Postfix(PlayerCustomizaton __instance)
+            {
+                AugaBarberController.Instance.ResetLocalPlayer();
+            }
+        }
+    }
+}
