@@ -7,8 +7,6 @@
  */
 using BepInEx;
 using HarmonyLib;
-using Jotunn.Configs;
-using Jotunn.Extensions;
 using Jotunn.Managers;
 using System.Collections.Generic;
 using System.Linq;

@@ -6,7 +6,6 @@
  */
 using HarmonyLib;
 using JetBrains.Annotations;
-using Jotunn.Extensions;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
