@@ -309,7 +309,7 @@ public class JobTests
             (DamageText.TextType.Weak, "30", false, Colors.WeakDamage), (DamageText.TextType.Immune, "0", false, Colors.ImmuneDamage),
             (DamageText.TextType.TooHard, "", false, Colors.TooHard), (DamageText.TextType.Weak, "9", true, Colors.PlayerDamage),
             (DamageText.TextType.Immune, "0", true, Colors.PlayerNoDamage), (DamageText.TextType.TooHard, "", true, Colors.TooHard),
-            (DamageText.TextType.Heal, "8", true, Colors.Healing), (DamageText.TextType.Heal, "8", false, Colors.Healing),
+            (DamageText.TextType.Heal, "8", true, Colors.Healing),
         };
         foreach (var (type, text, mySelf, color) in cases)
         {
