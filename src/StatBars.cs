@@ -22,44 +22,43 @@ namespace Auga
 
       if (healthBar != null)
       {
-        var hud = healthBar.GetComponent<AugaUnity.AugaHealthBar>();
-        if (hud is not null)
+        var bar = healthBar.GetComponent<AugaUnity.AugaHealthBar>();
+        if (bar is not null)
         {
-          // Show settings are inverted into Hide, and the text options are cast directly to the
-          // bar's own enums, so their underlying values must line up with those enum members.
-          hud.Hide = !ValConfig.HealthBarShow.Value;
-          hud.FixedLength = ValConfig.HealthBarFixedSize.Value;
-          hud.TextDisplay = (AugaUnity.AugaHealthBar.TextDisplayMode)ValConfig.HealthBarTextDisplay.Value;
-          hud.DisplayTextPosition = (AugaUnity.AugaHealthBar.TextPosition)ValConfig.HealthBarTextPosition.Value;
-          hud.ShowTicks = ValConfig.HealthBarShowTicks.Value;
+          // Show settings are inverted into Hide.
+          bar.Hide = !ValConfig.HealthBarShow.Value;
+          bar.FixedLength = ValConfig.HealthBarFixedSize.Value;
+          bar.TextDisplay = ValConfig.HealthBarTextDisplay.Value;
+          bar.DisplayTextPosition = ValConfig.HealthBarTextPosition.Value;
+          bar.ShowTicks = ValConfig.HealthBarShowTicks.Value;
           // All three bars share the single StatBarMaxLength limit.
-          hud.MaxScreenShare = ValConfig.StatBarMaxLength.Value;
+          bar.MaxScreenShare = ValConfig.StatBarMaxLength.Value;
         }
       }
       if (staminaBar != null)
       {
-        var hud = staminaBar.GetComponent<AugaUnity.AugaHealthBar>();
-        if (hud is not null)
+        var bar = staminaBar.GetComponent<AugaUnity.AugaHealthBar>();
+        if (bar is not null)
         {
-          hud.Hide = !ValConfig.StaminaBarShow.Value;
-          hud.FixedLength = ValConfig.StaminaBarFixedSize.Value;
-          hud.TextDisplay = (AugaUnity.AugaHealthBar.TextDisplayMode)ValConfig.StaminaBarTextDisplay.Value;
-          hud.DisplayTextPosition = (AugaUnity.AugaHealthBar.TextPosition)ValConfig.StaminaBarTextPosition.Value;
-          hud.ShowTicks = ValConfig.StaminaBarShowTicks.Value;
-          hud.MaxScreenShare = ValConfig.StatBarMaxLength.Value;
+          bar.Hide = !ValConfig.StaminaBarShow.Value;
+          bar.FixedLength = ValConfig.StaminaBarFixedSize.Value;
+          bar.TextDisplay = ValConfig.StaminaBarTextDisplay.Value;
+          bar.DisplayTextPosition = ValConfig.StaminaBarTextPosition.Value;
+          bar.ShowTicks = ValConfig.StaminaBarShowTicks.Value;
+          bar.MaxScreenShare = ValConfig.StatBarMaxLength.Value;
         }
       }
       if (eitrBar != null)
       {
-        var hud = eitrBar.GetComponent<AugaUnity.AugaHealthBar>();
-        if (hud is not null)
+        var bar = eitrBar.GetComponent<AugaUnity.AugaHealthBar>();
+        if (bar is not null)
         {
-          hud.Hide = !ValConfig.EitrBarShow.Value;
-          hud.FixedLength = ValConfig.EitrBarFixedSize.Value;
-          hud.TextDisplay = (AugaUnity.AugaHealthBar.TextDisplayMode)ValConfig.EitrBarTextDisplay.Value;
-          hud.DisplayTextPosition = (AugaUnity.AugaHealthBar.TextPosition)ValConfig.EitrBarTextPosition.Value;
-          hud.ShowTicks = ValConfig.EitrBarShowTicks.Value;
-          hud.MaxScreenShare = ValConfig.StatBarMaxLength.Value;
+          bar.Hide = !ValConfig.EitrBarShow.Value;
+          bar.FixedLength = ValConfig.EitrBarFixedSize.Value;
+          bar.TextDisplay = ValConfig.EitrBarTextDisplay.Value;
+          bar.DisplayTextPosition = ValConfig.EitrBarTextPosition.Value;
+          bar.ShowTicks = ValConfig.EitrBarShowTicks.Value;
+          bar.MaxScreenShare = ValConfig.StatBarMaxLength.Value;
         }
       }
     }
