@@ -34,12 +34,12 @@ namespace Auga
 
             GameObject readout = Instantiate(reference.gameObject, hudroot, false);
             readout.name = "CarryWeight";
-            Transform inhab = hudroot.Find("EitrBar");
-            if (inhab != null)
+            Transform eitrBar = hudroot.Find("EitrBar");
+            if (eitrBar != null)
             {
                 // Placed as the next sibling after EitrBar when that bar exists; otherwise the
                 // clone stays at the end of hudroot.
-                readout.transform.SetSiblingIndex(inhab.GetSiblingIndex() + 1);
+                readout.transform.SetSiblingIndex(eitrBar.GetSiblingIndex() + 1);
             }
 
             readout.AddComponent<CarryWeightReadout>();
