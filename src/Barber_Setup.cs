@@ -13,7 +13,7 @@ namespace Auga
     public static class Barber_Setup
     {
         [HarmonyPatch(typeof(PlayerCustomizaton), nameof(PlayerCustomizaton.OnEnable))]
-        public static class PlayerCustomization_Awake_Patch
+        public static class PlayerCustomization_OnEnable_Patch
         {
             public static bool Prefix(PlayerCustomizaton __instance)
             {
@@ -24,9 +24,9 @@ namespace Auga
         }
 
         [HarmonyPatch(typeof(Game), nameof(Game._RequestRespawn))]
-        public static class GameRequestRespawn_Awake_Patch
+        public static class Game_RequestRespawn_Patch
         {
-            public static void Postfix(PlayerCustomizaton __instance)
+            public static void Postfix()
             {
                 AugaBarberController.Instance.ResetLocalPlayer();
             }
