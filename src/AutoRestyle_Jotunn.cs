@@ -40,7 +40,7 @@ namespace Auga
             }
         }
 
-        [HarmonyPatch(typeof(GUIManager), nameof(Jotunn.Managers.GUIManager.CreateScrollView))]
+        [HarmonyPatch(typeof(GUIManager), nameof(GUIManager.CreateScrollView))]
         public static class CreateScrollView
         {
             public static void Postfix(GameObject __result)

@@ -296,7 +296,7 @@ namespace Auga
             RectTransform dividerRT = dividerObj.transform as RectTransform;
             // The divider is centred on the name: pivot and both anchors sit at the middle, with
             // no offset.
-            dividerRT!.pivot = dividerRT.anchorMax = dividerRT.anchorMin = new Vector2(.5f, .5f);
+            dividerRT.pivot = dividerRT.anchorMax = dividerRT.anchorMin = new Vector2(.5f, .5f);
             dividerRT.anchoredPosition = Vector2.zero;
 
             AugaDividerHeader dividerHeader = dividerObj.AddComponent<AugaDividerHeader>();
