@@ -26,7 +26,7 @@ public class JobTests
     private static Transform HudRoot => World.Hud.m_rootObject.transform;
     private static RectTransform Find(Transform t, string path) => (RectTransform)t.Find(path);
 
-    // Issue 4: start, replacements, settings
+    // Start, replacements, settings
 
     [Fact]
     public void PluginStartsWithSettingsAssetsAndPatches()
@@ -98,7 +98,7 @@ public class JobTests
         Assert.Equal(2, newest);
     }
 
-    // Issue 5: the HUD
+    // The HUD
 
     [Fact]
     public void StatBarsFollowTheSettings()
@@ -229,7 +229,7 @@ public class JobTests
         Assert.Equal((1f, 30f), (sliced.m_barImage.fillAmount, sliced.m_bar.sizeDelta.x), new ApproxComparer());
     }
 
-    // Issue 6: enemy bars and damage numbers
+    // Enemy bars and damage numbers
 
     [Fact]
     public void EnemyStarsMoveWithTheSettingOnOrdinaryEnemiesOnly()
@@ -318,7 +318,7 @@ public class JobTests
         }
     }
 
-    // Issue 7: inventory buttons, build menu, UI made through Jotunn
+    // Inventory buttons, build menu, UI made through Jotunn
 
     [Fact]
     public void CompanionButtonsAreLaidOutInTwoRowsFollowingShownButtons()
