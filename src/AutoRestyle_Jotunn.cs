@@ -5,14 +5,12 @@
  * Another patch restyles the object that CreateScrollView returns. Both pass the object and
  * AutoRestyle.Caller's result to AutoRestyle.RestyleNow, and do nothing when Caller returns null.
  */
-using BepInEx;
 using HarmonyLib;
 using Jotunn.Managers;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
-using UnityEngine.UI;
 
 namespace Auga
 {

@@ -3,9 +3,7 @@
  * player after each respawn request.
  */
 using AugaUnity;
-using BepInEx;
 using HarmonyLib;
-using UnityEngine;
 
 namespace Auga
 {

@@ -6,9 +6,7 @@
  */
 using System.Linq;
 using HarmonyLib;
-using TMPro;
 using UnityEngine;
-using UnityEngine.UI;
 
 namespace Auga
 {

@@ -2,9 +2,7 @@
  * Tries to replace the stock text viewer with Assets.TextViewerPrefab on Awake, and skips the
  * stock Awake when DirectObjectReplace returns true.
  */
-using BepInEx;
 using HarmonyLib;
-using UnityEngine;
 
 namespace Auga
 {
