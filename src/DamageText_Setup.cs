@@ -70,7 +70,7 @@ namespace Auga
             {
                 // Returning false skips the game's Awake once DirectObjectReplace reports a
                 // replacement, so only one set-up runs.
-                return !SetupHelper.DirectObjectReplace(__instance.transform, Assets.DamageText, "DamageText");
+                return !SetupHelper.DirectObjectReplace(__instance.transform, Assets.DamageText, nameof(DamageText));
             }
         }
     }
